@@ -39,8 +39,8 @@ namespace Autodrive
                     listOfX[i] = current = current - x;
                 }
             }
-            // An axis with no difference stays at zero, the array default, not at the start value.
-            if (initialApproachPosition.X < landingPosition.X)
+            // An axis with no difference takes steps of zero and stays at the start value.
+            else
             {
                 for(int i = 0; i < intervalAmount; i++)
                 {
@@ -56,7 +56,7 @@ namespace Autodrive
                     listOfY[i] = current = current - y;
                 }
             }
-            if (initialApproachPosition.Y < landingPosition.Y)
+            else
             {
                 for(int i = 0; i < intervalAmount; i++)
                 {
@@ -72,7 +72,7 @@ namespace Autodrive
                     listOfZ[i] = current = current - z;
                 }
             }
-            if (initialApproachPosition.Z < landingPosition.Z)
+            else
             {
                 for(int i = 0; i < intervalAmount; i++)
                 {

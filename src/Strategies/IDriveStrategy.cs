@@ -1,0 +1,7 @@
+namespace Autodrive.Strategies
+{
+    internal interface IDriveStrategy
+    {
+        void DriveWith(DrivingData drivingData);
+    }
+}

@@ -1,0 +1,9 @@
+namespace Autodrive
+{
+    internal enum TypeOfTarget
+    {
+        None,
+        StaticTarget,
+        MovingTarget
+    }
+}
