@@ -66,13 +66,7 @@ namespace Autodrive
 
         internal void ToggleMovingTargetNavigation()
         {
-            if (!AutodriveRequested)
-            {
-                StopDriving();
-                return;
-            }
-
-            if (!PlayerSitsInVehicle())
+            if (!ToggleStarts())
             {
                 return;
             }
@@ -105,13 +99,7 @@ namespace Autodrive
 
         internal void ToggleStaticTargetNavigation()
         {
-            if (!AutodriveRequested)
-            {
-                StopDriving();
-                return;
-            }
-
-            if (!PlayerSitsInVehicle())
+            if (!ToggleStarts())
             {
                 return;
             }
@@ -199,17 +187,6 @@ namespace Autodrive
             }
         }
 
-        private bool PlayerSitsInVehicle()
-        {
-            if (Player.isInVehicle())
-            {
-                return true;
-            }
-
-            Refuse("~r~Autodrive: Get into a vehicle first!~w~");
-            return false;
-        }
-
         private void Refuse(string message)
         {
             CommonFunctions.DisplayText(message, 4000);
@@ -244,6 +221,27 @@ namespace Autodrive
 
             _chauffeur = null;
             CommonFunctions.DisplayText("Autodrive: off", 2000);
+        }
+
+        /// <summary>
+        /// A toggle that turned autodrive off stops it; one that turned it on starts when the player
+        /// sits in a vehicle.
+        /// </summary>
+        private bool ToggleStarts()
+        {
+            if (!AutodriveRequested)
+            {
+                StopDriving();
+                return false;
+            }
+
+            if (Player.isInVehicle())
+            {
+                return true;
+            }
+
+            Refuse("~r~Autodrive: Get into a vehicle first!~w~");
+            return false;
         }
     }
 }
