@@ -27,6 +27,15 @@ namespace Autodrive
 
         internal bool AutodriveRequested { get; set; }
 
+        /// <summary>
+        /// W and S are also the game's own drive keys, so only an active flight listens to them for
+        /// the floor, and S leaves the siren alone there.
+        /// </summary>
+        private bool HelicopterFlies
+        {
+            get { return _drivingData.DrivingIsActive && _drivingData.Vehicle.Model.isHelicopter; }
+        }
+
         private static Ped Player
         {
             get { return Game.LocalPlayer.Character; }
@@ -34,8 +43,7 @@ namespace Autodrive
 
         internal void ChangeAltitude(int step)
         {
-            // W and S are also the game's own drive keys, so only an active flight listens.
-            if (!_drivingData.DrivingIsActive || !_drivingData.Vehicle.Model.isHelicopter)
+            if (!HelicopterFlies)
             {
                 return;
             }
@@ -91,7 +99,7 @@ namespace Autodrive
 
         internal void ToggleSiren()
         {
-            if (Player.isInVehicle())
+            if (Player.isInVehicle() && !HelicopterFlies)
             {
                 Player.CurrentVehicle.SirenActive = !Player.CurrentVehicle.SirenActive;
             }

@@ -50,8 +50,8 @@ namespace Autodrive
         }
 
         /// <summary>
-        /// Fixed key, not read from the settings; S is also the siren key, so one press changes
-        /// altitude and toggles the siren.
+        /// Fixed key, not read from the settings; S is also the siren key, but in a helicopter flight
+        /// it only changes altitude.
         /// </summary>
         private void AtDecreaseAltitude(KeyEventArgs e)
         {

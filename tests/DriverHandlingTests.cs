@@ -98,6 +98,7 @@ namespace Autodrive.Tests
             Press("J", "W", "W", "S");
 
             Assert.Equal($"fly {helicopter} to (0, 40, 0) at 15, floor 70", DriverOf(helicopter).Task.Current);
+            Assert.False(helicopter.SirenActive);
         }
 
         [Fact]
