@@ -135,7 +135,7 @@ namespace Autodrive
 
         internal void TriggerLanding()
         {
-            if (!_drivingData.DrivingIsActive || _drivingData.TargetType != TypeOfTarget.StaticTarget || !_drivingData.Vehicle.Model.isHelicopter)
+            if (!HelicopterFlies || _drivingData.TargetType != TypeOfTarget.StaticTarget)
             {
                 return;
             }
