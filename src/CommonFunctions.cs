@@ -168,7 +168,7 @@ namespace Autodrive
         /// Compares references, so it holds only when the game hands back the same Ped object for
         /// the driver seat.
         /// </summary>
-        internal static bool PlayerIsStittingOnDriversSeat(Ped player, Vehicle currentVehicle)
+        internal static bool PlayerIsSittingOnDriversSeat(Ped player, Vehicle currentVehicle)
         {
             if (!VehicleExists(currentVehicle))
             {

@@ -153,7 +153,7 @@ namespace Autodrive
 
         private Ped ChooseDriver(Vehicle vehicle)
         {
-            if (!CommonFunctions.PlayerIsStittingOnDriversSeat(Player, vehicle))
+            if (!CommonFunctions.PlayerIsSittingOnDriversSeat(Player, vehicle))
             {
                 return vehicle.GetPedOnSeat(VehicleSeat.Driver);
             }
