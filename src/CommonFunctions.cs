@@ -118,10 +118,9 @@ namespace Autodrive
             // into range.
             rnd.GetNonZeroBytes(slot);
             rnd.Dispose();
-            uint longValue = BitConverter.ToUInt32(slot, 0);
-            long longRandom = Math.Abs((long)(longValue%max)) + min;
+            uint randomValue = BitConverter.ToUInt32(slot, 0);
 
-            return (uint) longRandom;
+            return randomValue%max + min;
         }
 
         internal static Vehicle[] GetVehiclesSafe(Vector3 position, float radius)
