@@ -8,8 +8,7 @@ namespace Autodrive
 
         internal ConfigurationHandling()
         {
-            // The same folder as FileRepositoryPath, with the file name added.
-            _fullPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\GTA IV\\ModSettings\\AutodriveConfig.xml";
+            _fullPath = CommonFunctions.FileRepositoryPath + "\\AutodriveConfig.xml";
         }
 
         [Obsolete("For tests only!")]
